@@ -1,0 +1,56 @@
+/*
+ * Implements the stopsvc task: when the service is Running, it sends a stop request and waits up
+ * to TimeOut milliseconds for Stopped, and WaitForStatus throws if that limit passes. Any other
+ * status, including paused or pending states, is logged as already stopped without waiting.
+ */
+using NAnt.Core;
+using NAnt.Core.Attributes;
+using System;
+using System.ServiceProcess;
+
+namespace RalveVo.ExtendedServiceController.Tasks
+{
+    /// <summary>
+    /// StopService task class
+    /// </summary>
+    [TaskName("stopsvc")]
+    public class StopServiceTask : TimedBaseServiceTask
+    {
+
+        #region Override implementation of Task
+
+        protected override void ExecuteTask()
+        {
+            Log(Level.Default, "Stopping service \"" + ServiceName + "\" on Machine \"" + MachineName + "\"");
+            // A using block accepts null, so a missing service reaches the else branch without
+            // error.
+            using (var service = GetService())
+            {
+                if (service != null)
+                {
+                    if (service.Status == ServiceControllerStatus.Running)
+                    {
+                        if (service.Status != ServiceControllerStatus.StopPending)
+                        {
+                            service.Stop();
+                        }
+                        // With TimeOut 5000, this waits at most five seconds.
+                        service.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 0, 0, TimeOut));
+                        Log(Level.Default, "Service stopped.");
+                    }
+                    else
+                    {
+                        this.Log(Level.Default, "Service already stopped.");
+                    }
+                }
+                else
+                {
+                    Log(Level.Default, "Service does not exist.");
+                }
+            }
+        }
+
+
+        #endregion
+    }
+}
