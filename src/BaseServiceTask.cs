@@ -29,7 +29,7 @@ namespace RalveVo.ExtendedServiceController.Tasks
             get { return _machineName; } 
             set { _machineName = value; } 
         }
-        private string _machineName;
+        private string _machineName = ".";
 
     }
 }

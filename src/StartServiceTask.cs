@@ -20,12 +20,12 @@ namespace RalveVo.ExtendedServiceController.Tasks
 
         protected override void ExecuteTask()
         {
-            Log(Level.Default, "Starting service \"" + ServiceName + "\" on Machine \"" + MachineName + "\"");
+            Log(Level.Info, "Starting service \"" + ServiceName + "\" on Machine \"" + MachineName + "\"");
             using (var service = GetService())
             {
                 if (service == null)
                 {
-                    Log(Level.Default, "Service does not exist.");
+                    Log(Level.Info, "Service does not exist.");
                     return;
                 }
                 if (service.Status != ServiceControllerStatus.Running)
@@ -39,11 +39,11 @@ namespace RalveVo.ExtendedServiceController.Tasks
                     // TimeOut is in milliseconds, so 30000 waits 30 seconds; WaitForStatus throws
                     // a System.ServiceProcess.TimeoutException if Running is not reached in time.
                     service.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 0, 0, TimeOut));
-                    Log(Level.Default, "Service started.");
+                    Log(Level.Info, "Service started.");
                 }
                 else
                 {
-                    Log(Level.Default, "Service already running.");
+                    Log(Level.Info, "Service already running.");
                 }
             }
         }

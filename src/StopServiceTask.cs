@@ -21,7 +21,7 @@ namespace RalveVo.ExtendedServiceController.Tasks
 
         protected override void ExecuteTask()
         {
-            Log(Level.Default, "Stopping service \"" + ServiceName + "\" on Machine \"" + MachineName + "\"");
+            Log(Level.Info, "Stopping service \"" + ServiceName + "\" on Machine \"" + MachineName + "\"");
             // A using block accepts null, so a missing service reaches the else branch without
             // error.
             using (var service = GetService())
@@ -36,16 +36,16 @@ namespace RalveVo.ExtendedServiceController.Tasks
                         }
                         // With TimeOut 5000, this waits at most five seconds.
                         service.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 0, 0, TimeOut));
-                        Log(Level.Default, "Service stopped.");
+                        Log(Level.Info, "Service stopped.");
                     }
                     else
                     {
-                        this.Log(Level.Default, "Service already stopped.");
+                        this.Log(Level.Info, "Service already stopped.");
                     }
                 }
                 else
                 {
-                    Log(Level.Default, "Service does not exist.");
+                    Log(Level.Info, "Service does not exist.");
                 }
             }
         }
