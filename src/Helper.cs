@@ -1,7 +1,8 @@
 /*
- * Finds a service by exact name among all services on the given machine, and disposes every other
- * controller that GetServices created, so only the matching controller stays alive.
+ * Finds a service by name, in any case, among all services on the given machine, and disposes
+ * every other controller that GetServices created, so only the matching controller stays alive.
  */
+using System;
 using System.Linq;
 using System.ServiceProcess;
 
@@ -15,9 +16,8 @@ namespace RalveVo.ExtendedServiceController.Tasks
             try
             {
                 serviceControllers = ServiceController.GetServices(machineName);
-                // String equality here is ordinal and case-sensitive, so a name that differs only
-                // in case yields null.
-                sc = serviceControllers.FirstOrDefault(s => s.ServiceName == serviceName);
+                // Like the Service Control Manager, the name is compared ordinally, ignoring case.
+                sc = serviceControllers.FirstOrDefault(s => string.Equals(s.ServiceName, serviceName, StringComparison.OrdinalIgnoreCase));
                 return sc;
             }
             finally {

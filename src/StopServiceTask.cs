@@ -1,7 +1,7 @@
 /*
- * Implements the stopsvc task: when the service is Running, it sends a stop request and waits up
- * to TimeOut milliseconds for Stopped, and WaitForStatus throws if that limit passes. Any other
- * status, including paused or pending states, is logged as already stopped without waiting.
+ * Implements the stopsvc task: unless the service is Stopped, it sends a stop request (when none is
+ * pending) and waits up to TimeOut milliseconds for Stopped, and WaitForStatus throws if that limit
+ * passes. A Stopped service is logged as already stopped without waiting.
  */
 using NAnt.Core;
 using NAnt.Core.Attributes;
@@ -28,7 +28,7 @@ namespace RalveVo.ExtendedServiceController.Tasks
             {
                 if (service != null)
                 {
-                    if (service.Status == ServiceControllerStatus.Running)
+                    if (service.Status != ServiceControllerStatus.Stopped)
                     {
                         if (service.Status != ServiceControllerStatus.StopPending)
                         {

@@ -58,21 +58,25 @@ namespace RalveVo.ExtendedServiceController.Tasks.Tests
             Assert.Contains("Service started.", _log);
         }
 
-        [Fact]
-        public void StopsARunningService()
+        [Theory]
+        [InlineData("Running")]
+        [InlineData("Paused")]
+        public void StopsAServiceThatIsNotStopped(string status)
         {
-            Service("Spooler", "Running");
+            Service("Spooler", status);
             Assert.True(Build("<stopsvc servicename='Spooler' machinename='.' timeout='1000'/>"), _log);
             Assert.Equal("Stopped", Status("Spooler"));
             Assert.Contains("Service stopped.", _log);
         }
 
         [Fact]
-        public void HelperTellsWhetherAServiceExists()
+        public void ServiceIsFoundByNameInAnyCase()
         {
-            Service("Spooler", "Running");
-            Assert.True(Helper.DoesServiceExist("Spooler", "."));
+            Service("Spooler", "Stopped");
+            Assert.True(Helper.DoesServiceExist("spooler", "."));
             Assert.False(Helper.DoesServiceExist("Missing", "."));
+            Assert.True(Build("<startsvc servicename='SPOOLER' timeout='1000'/>"), _log);
+            Assert.Equal("Running", Status("Spooler"));
         }
 
         [Fact]
@@ -85,13 +89,15 @@ namespace RalveVo.ExtendedServiceController.Tasks.Tests
             Assert.Contains("Service already stopped.", _log);
         }
 
-        [Fact]
-        public void PendingStartIsOnlyWaitedForUntilTheTimeout()
+        [Theory]
+        [InlineData("startsvc", "StartPending")]
+        [InlineData("stopsvc", "StopPending")]
+        public void PendingChangeIsOnlyWaitedForUntilTheTimeout(string task, string status)
         {
-            Service("Spooler", "StartPending");
-            Assert.False(Build("<startsvc servicename='Spooler' timeout='300'/>"));
+            Service("Spooler", status);
+            Assert.False(Build("<" + task + " servicename='Spooler' timeout='300'/>"));
             Assert.Contains("Time out has expired", _log);
-            Assert.Equal("StartPending", Status("Spooler"));
+            Assert.Equal(status, Status("Spooler"));
         }
 
         [Theory]
