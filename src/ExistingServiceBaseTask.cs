@@ -22,7 +22,7 @@ namespace RalveVo.ExtendedServiceController.Tasks
             set { _failIfDoesNotExist = value; }
         }
 
-        protected System.ServiceProcess.ServiceController GetService()
+        protected ServiceController GetService()
         {
             var sc = Helper.GetService(ServiceName, MachineName);
             if( (sc == null) && FailIfDoesNotExist) {
